@@ -1,0 +1,16 @@
+// Stand-in for Microsoft.Office.Interop.Excel: only the members of Excel's COM types that MyDNA
+// uses. Nothing implements them here; Excel does on Windows.
+namespace Microsoft.Office.Interop.Excel
+{
+    public interface Application
+    {
+        dynamic ActiveSheet { get; }
+    }
+
+    public interface Range
+    {
+        object Value { get; }
+        object get_Value(object RangeValueDataType = null);
+        int Column { get; }
+    }
+}
