@@ -9,6 +9,9 @@ namespace RalmeRiaInstaller
         public PVCY()
         {
             InitializeComponent();
+            // pvcy.xaml has no x:Class, so its buttons are wired here rather than through Connect.
+            ((global::System.Windows.Controls.Button)FindName("InstallButton")).Click += Button_install;
+            ((global::System.Windows.Controls.Button)FindName("UninstallButton")).Click += Button_Uninstall;
         }
 
 

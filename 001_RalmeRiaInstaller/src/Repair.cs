@@ -77,10 +77,11 @@ namespace RalmeRiaInstaller
             RunCommand($"netsh http delete urlacl url={url}");
             return RunCommand($"netsh http add urlacl url={url} user=\"{machineName}\\{userName}\"");
         }
+        // The firewall rules that Kernal.Install adds and DeleteNetsh removes, by name.
+        public static readonly List<string> Rules = new List<string> { @"不坑遥控器网页控制面板",@"不坑遥控器Socket",@"不坑遥控器", @"不坑说明书", @"不坑盒子"  };
         public static void DeleteNetsh()
         {
-            var rules = new List<string> { @"不坑遥控器网页控制面板",@"不坑遥控器Socket",@"不坑遥控器", @"不坑说明书", @"不坑盒子"  };
-            foreach (var rule in rules)
+            foreach (var rule in Rules)
             {
                 global::RalmeRiaInstaller.Kernal.ShowDes("删除防火墙规则：" + rule);
                 RunCommand($"netsh advfirewall firewall delete rule name=\"{rule}\" ");
