@@ -31,11 +31,11 @@ namespace RalmeRiaInstaller
         // The add-in's local services listen on these ports, one for each firewall rule in
         // Repair.Rules and in that order; the control panel's port also gets the certificate
         // binding and the URL reservation.
-        public const string PanelPort = "18680";
-        public const string SocketPort = "18681";
-        public const string RemotePort = "18682";
-        public const string ManualPort = "18683";
-        public const string BoxPort = "18684";
+        private const string PanelPort = "18680";
+        private const string SocketPort = "18681";
+        private const string RemotePort = "18682";
+        private const string ManualPort = "18683";
+        private const string BoxPort = "18684";
         private static readonly string[] Ports = { PanelPort, SocketPort, RemotePort, ManualPort, BoxPort };
 
         private static MainDesModel _DesModel;
