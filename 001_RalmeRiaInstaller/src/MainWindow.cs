@@ -44,10 +44,12 @@ namespace RalmeRiaInstaller
             {
 
                 // Uninstall runs off the UI thread, and the label refresh is marshalled back
-                // through the Dispatcher. The buttons stay enabled here, unlike during install.
+                // through the Dispatcher. As during install, both buttons are off until it ends.
+                InstallButton.IsEnabled = false;
+                UnInstallButton.IsEnabled = false;
                 Task.Run(delegate
                 {
-                    Kernal.Uninstall(null, null, null);
+                    Kernal.Uninstall(_DesModel, InstallButton, UnInstallButton);
                     Dispatcher.Invoke(new Action(ShowChange));
                 });
             }
@@ -132,8 +134,10 @@ namespace RalmeRiaInstaller
                         // exception is shown.
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_core_32"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.core.dll", true);
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_extension_audio_sys_32"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.extension.audio.sys.dll", true);
-                        global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word")
-                                     .SetValue("Bits", 32);
+                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word"))
+                        {
+                            key.SetValue("Bits", 32);
+                        }
                         Interaction.MsgBox("已切换为32位，可以在32位Office（含WPS）中使用TTS功能了"
                                                           );
                     }
@@ -141,8 +145,10 @@ namespace RalmeRiaInstaller
                     {
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_core"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.core.dll", true);
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_extension_audio_sys"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.extension.audio.sys.dll", true);
-                        global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word")
-                             .SetValue("Bits", 64);
+                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word"))
+                        {
+                            key.SetValue("Bits", 64);
+                        }
                         Interaction.MsgBox("已切换为64位，可以在64位Office中使用TTS功能了，WPS中将无法使用TTS功能"
                                                           );
                     }

@@ -20,7 +20,7 @@ namespace RalmeRiaInstaller
             var storeLocation=StoreLocation.LocalMachine;
             // The certificate is loaded before the try, so a bad path or wrong password throws to
             // the caller instead of coming back as the message.
-            var cert = new X509Certificate2(pfxPath, password, X509KeyStorageFlags.Exportable);
+            var cert = new X509Certificate2(pfxPath, password, X509KeyStorageFlags.Exportable | X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
             using (var store = new X509Store(storeName, storeLocation))
             {
                 try

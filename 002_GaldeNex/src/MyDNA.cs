@@ -42,6 +42,11 @@ namespace GaldeNex
             if (value != null)
             {
                 value = value.Trim();
+                // A 15-digit number has a yyMMdd birth date of the 1900s, so "19" is put before it.
+                if (value.Length == 15)
+                {
+                    value = value.Substring(0, 6) + "19" + value.Substring(6);
+                }
                 // Only the length is checked, so the digits at positions 7 to 14 are assumed to be
                 // the yyyyMMdd birth date; a shorter value returns the "#VALUE!" string.
                 if (value.Length > 14)
@@ -278,16 +283,15 @@ namespace GaldeNex
         public static string BK_LUNAR([ExcelArgument(Name = "单元格", Description = "选择日期所处的单元格")] int Day,
             [ExcelArgument(Name = "转换类型", Description = "0或1")] int Type)
         {
-            string date = Strings.Format(DateAndTime.DateSerial(0, 0, checked(Day - 1)), "yyyy-mm-dd");
-            Interaction.MsgBox(Day);
+            // Excel's serial 1 is 1900-01-01 and counts a 1900-02-29 that never was, so from
+            // 1900-03-01 on, day Day - 1 of January 1900 is the date.
+            string date = Strings.Format(DateAndTime.DateSerial(1900, 1, checked(Day - 1)), "yyyy-MM-dd");
             ServicePointManager.Expect100Continue = true;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             WebClient client = new WebClient();
             client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded; charset=UTF-8";
             client.Headers[HttpRequestHeader.AcceptCharset] = "utf-8";
-            // The form body sends the raw Excel serial number, not the formatted date computed
-            // above.
-            string str2 = "date=" + Conversions.ToString(Day);
+            string str2 = "date=" + date + "&type=" + Conversions.ToString(Type);
             JObject jobj = JObject.Parse(client.UploadString("https://api.toolkk.com/api/date/lunar", str2));
             // Only a "code" of 200 counts as success; any other code gives "转换失败". A missing
             // "code" or "data" field throws.
@@ -326,10 +330,9 @@ namespace GaldeNex
                         {
                             val = rang.get_Value();
                         }
-                        // The header is read from the same column in the given row of the active
-                        // sheet, so the title row must be on the sheet that is active when the
-                        // function runs.
-                        var hearderName = xlsApp.ActiveSheet.Range[Operators.ConcatenateObject(Num2Char(rang.Column), row)]; //抬头文字所在的单元格
+                        // The header is read from the same column in the given row of the cell's
+                        // own sheet.
+                        var hearderName = rang.Worksheet.Range[Operators.ConcatenateObject(Num2Char(rang.Column), row)]; //抬头文字所在的单元格
                         str.Append(Operators.ConcatenateObject(hearderName.Value, val)).Append(",");
                     }
                 }

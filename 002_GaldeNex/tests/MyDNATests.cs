@@ -129,6 +129,13 @@ namespace GaldeNex.Tests
         }
 
         [Fact]
+        public void LunarAsksTheServiceWithoutAMessageBox()
+        {
+            // A message box can't be shown here and would throw PlatformNotSupportedException.
+            Assert.IsNotType<PlatformNotSupportedException>(Record.Exception(() => MyDNA.BK_LUNAR(45000, 0)));
+        }
+
+        [Fact]
         public void ScoreDetailAnswersAValueThatIsNotARange()
         {
             Assert.Equal("传入的非单元格区域", MyDNA.BK_SCORE_DETAIL("A1:B2", 1));

@@ -4,7 +4,6 @@ namespace Microsoft.Office.Interop.Excel
 {
     public interface Application
     {
-        dynamic ActiveSheet { get; }
     }
 
     public interface Range
@@ -12,5 +11,6 @@ namespace Microsoft.Office.Interop.Excel
         object Value { get; }
         object get_Value(object RangeValueDataType = null);
         int Column { get; }
+        dynamic Worksheet { get; }
     }
 }
