@@ -25,19 +25,19 @@ namespace GaldeNex
 
         [ExcelFunction(Description = "从身份证中计算年龄，精确到日")]
         public static string BK_ID_AGE([ExcelArgument(Name = "单元格", Description = "选择身份证所处的单元格")] string value,
-             [ExcelArgument(Name = "自定义日期", Description = "自定义截止日期（如：20350901）")] string value2 = "")
+             [ExcelArgument(Name = "自定义日期", Description = "自定义截止日期（如：20350901）")] string cutoff = "")
         {
 
-            DateTime DQ1;
-            if (string.IsNullOrEmpty(value2))
+            DateTime cutoffDate;
+            if (string.IsNullOrEmpty(cutoff))
             {
-                DQ1 = DateAndTime.Now;
+                cutoffDate = DateAndTime.Now;
             }
             else
             {
                 // The cutoff is given as a number like 20350901; formatting it with "0000-00-00"
                 // inserts the dashes so it can be parsed as 2035-09-01.
-                DQ1 = Conversions.ToDate(Strings.Format(Conversions.ToInteger(value2), "0000-00-00"));
+                cutoffDate = Conversions.ToDate(Strings.Format(Conversions.ToInteger(cutoff), "0000-00-00"));
             }
             if (value != null)
             {
@@ -54,9 +54,9 @@ namespace GaldeNex
                     int y = Conversions.ToInteger(value.Substring(6, 4));
                     int m = Conversions.ToInteger(value.Substring(10, 2));
                     int d = Conversions.ToInteger(value.Substring(12, 2));
-                    int curY = Conversions.ToInteger(Strings.Format(DQ1, "yyyy"));
-                    int curM = Conversions.ToInteger(Strings.Format(DQ1, "MM"));
-                    int curD = Conversions.ToInteger(Strings.Format(DQ1, "dd"));
+                    int curY = Conversions.ToInteger(Strings.Format(cutoffDate, "yyyy"));
+                    int curM = Conversions.ToInteger(Strings.Format(cutoffDate, "MM"));
+                    int curD = Conversions.ToInteger(Strings.Format(cutoffDate, "dd"));
 
                     int age = curY - y;
 
@@ -140,7 +140,7 @@ namespace GaldeNex
                 {
                     if (char.IsDigit(sIDCard[i]) == false)
                     {
-                        return Conversions.ToString((bool)false);
+                        return Conversions.ToString(false);
                     }
                     i = checked(i + 1);
                 }
@@ -181,16 +181,16 @@ namespace GaldeNex
                 // UCase lets a lowercase 'x' in the last position match the computed 'X'.
                 if (Strings.UCase(sIDCard[17]) != Y)
                 {
-                    return Conversions.ToString((bool)false);
+                    return Conversions.ToString(false);
                 }
                 else
                 {
-                    return Conversions.ToString((bool)true);
+                    return Conversions.ToString(true);
                 }
             }
             else
             {
-                return Conversions.ToString((bool)false);
+                return Conversions.ToString(false);
             }
         }
 
@@ -204,14 +204,13 @@ namespace GaldeNex
         [ExcelFunction(Description = "人民币小写转大写")]
         public static string BK_RMB([ExcelArgument(Name = "单元格", Description = "选择小写金额所在的单元格")] decimal amount)
         {
-            amount = Conversions.ToDecimal(Conversion.Val(amount)); ;
-            object rmb = NewLateBinding.LateGet(xls, null, "WorksheetFunction", new object[0], null, null, null);
+            amount = Conversions.ToDecimal(Conversion.Val(amount));
+            object worksheetFunction = NewLateBinding.LateGet(xls, null, "WorksheetFunction", new object[0], null, null, null);
             object[] args = new object[2] { amount, "[DBNum2]" };
             bool[] CopyBack = new bool[2] { true, default };
-            object Base = NewLateBinding.LateGet(rmb, null, "Text", args, null, null, CopyBack);
+            object RMB = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(worksheetFunction, null, "Text", args, null, null, CopyBack));
             if (CopyBack[0])
                 amount = (decimal)Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[0]), typeof(decimal));
-            object RMB = RuntimeHelpers.GetObjectValue(Base);
             // The minus sign from the formatted text is turned into "负" so negative amounts read
             // in Chinese.
             RMB = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(RMB, null, "Replace", new object[2] { "-", "负" }, null, null, null));
@@ -291,8 +290,8 @@ namespace GaldeNex
             WebClient client = new WebClient();
             client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded; charset=UTF-8";
             client.Headers[HttpRequestHeader.AcceptCharset] = "utf-8";
-            string str2 = "date=" + date + "&type=" + Conversions.ToString(Type);
-            JObject jobj = JObject.Parse(client.UploadString("https://api.toolkk.com/api/date/lunar", str2));
+            string form = "date=" + date + "&type=" + Conversions.ToString(Type);
+            JObject jobj = JObject.Parse(client.UploadString("https://api.toolkk.com/api/date/lunar", form));
             // Only a "code" of 200 counts as success; any other code gives "转换失败". A missing
             // "code" or "data" field throws.
             if (Conversions.ToDouble(jobj["code"].ToString()) == 200.0)
@@ -313,27 +312,27 @@ namespace GaldeNex
             {
                 StringBuilder str = new StringBuilder(); //用来拼接结果
                 object ranges = ReferenceToRange((ExcelReference)arg); //把传进来的ExcelReference类型数据转成Range类型
-                foreach (Microsoft.Office.Interop.Excel.Range rang in (IEnumerable)ranges)
+                foreach (Microsoft.Office.Interop.Excel.Range cell in (IEnumerable)ranges)
                 {
-                    object val = rang.Value; //当前单元格的值
+                    object val = cell.Value; //当前单元格的值
                     // Empty cells and zero values are skipped, so only non-zero scores show up in
                     // the summary.
                     if (Conversions.ToBoolean(Operators.AndObject(val != null, Operators.CompareObjectNotEqual(val, 0, false))))
                     {
                         // Positive values get a leading "+", while negative values keep their own
                         // minus sign.
-                        if (Operators.ConditionalCompareObjectGreater(rang.Value, 0, false))
+                        if (Operators.ConditionalCompareObjectGreater(cell.Value, 0, false))
                         {
-                            val = Operators.ConcatenateObject("+", rang.Value);
+                            val = Operators.ConcatenateObject("+", cell.Value);
                         }
                         else
                         {
-                            val = rang.get_Value();
+                            val = cell.get_Value();
                         }
                         // The header is read from the same column in the given row of the cell's
                         // own sheet.
-                        var hearderName = rang.Worksheet.Range[Operators.ConcatenateObject(Num2Char(rang.Column), row)]; //抬头文字所在的单元格
-                        str.Append(Operators.ConcatenateObject(hearderName.Value, val)).Append(",");
+                        var headerCell = cell.Worksheet.Range[Operators.ConcatenateObject(Num2Char(cell.Column), row)]; //抬头文字所在的单元格
+                        str.Append(Operators.ConcatenateObject(headerCell.Value, val)).Append(",");
                     }
                 }
                 if (str.Length > 0)
@@ -416,26 +415,13 @@ namespace GaldeNex
             // their sheet prefix cut off after "!", so the joined string can be passed to
             // Application.Range as one comma-separated address.
             string bref = Conversions.ToString(XlCall.Excel(XlCall.xlfReftext, xlRef.InnerReferences[0], true));
-            long num = checked(xlRef.InnerReferences.Count - 1);
-            long num2 = 1L;
-            while (num2 <= num)
+            for (int i = 1; i < xlRef.InnerReferences.Count; i++)
             {
-                string nextRef = Conversions.ToString(XlCall.Excel(XlCall.xlfReftext, xlRef.InnerReferences[(int)num2], true));
+                string nextRef = Conversions.ToString(XlCall.Excel(XlCall.xlfReftext, xlRef.InnerReferences[i], true));
                 bref = bref + "," + Strings.Mid(nextRef, checked(nextRef.LastIndexOf("!") + 2));
-                checked { num2 += 1L; }
             }
 
-            object ranges = ExcelDnaUtil.Application;
-            string MemberName = "Range";
-            object[] Arguments = new object[1] { bref };
-            object[] args = Arguments;
-            bool[] CopyBack = new bool[1] { true };
-            bool[] array = CopyBack;
-            object range = NewLateBinding.LateGet(ranges, null, MemberName, Arguments, null, null, CopyBack);
-            if (array[0])
-            {
-                bref = (string)Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[0]), typeof(string));
-            }
+            object range = NewLateBinding.LateGet(ExcelDnaUtil.Application, null, "Range", new object[1] { bref }, null, null, null);
 
             return RuntimeHelpers.GetObjectValue(range);   //返回Range类型数据
         }
