@@ -19,10 +19,10 @@ namespace RalmeRiaInstaller
     {
         // Silent mode ("/s" and "/u"): while it is set nothing asks or shows a message box.
         public static bool Jing;
-        public static string V = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        public static string Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
         public static string AppPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RalmeRia");
 
-        private const string AddinKey = @"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word";
+        public const string AddinKey = @"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word";
         private const string PfxName = "RalmeRia.pfx";
         // The password of the certificate in the RalmeRia_pfx resource.
         private const string PfxPassword = "RalmeRia";

@@ -82,7 +82,7 @@ namespace RalmeRiaInstaller
 
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            Version.Content = Kernal.V;
+            Version.Content = Kernal.Version;
             // If the Word add-in already has a FriendlyName under HKCU, the install button reads
             // as an update.
             var v = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\Word\Addins\RalmeRia.Word", "FriendlyName", null);
@@ -134,7 +134,7 @@ namespace RalmeRiaInstaller
                         // exception is shown.
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_core_32"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.core.dll", true);
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_extension_audio_sys_32"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.extension.audio.sys.dll", true);
-                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word"))
+                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(Kernal.AddinKey))
                         {
                             key.SetValue("Bits", 32);
                         }
@@ -145,7 +145,7 @@ namespace RalmeRiaInstaller
                     {
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_core"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.core.dll", true);
                         Kernal.release(global::RalmeRiaInstaller.My.Resources.Resources.ResourceManager.GetObject("Microsoft_CognitiveServices_Speech_extension_audio_sys"), Kernal.AppPath, "Microsoft.CognitiveServices.Speech.extension.audio.sys.dll", true);
-                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Office\Word\Addins\RalmeRia.Word"))
+                        using (var key = global::RalmeRiaInstaller.My.MyWpfExtension.Computer.Registry.CurrentUser.CreateSubKey(Kernal.AddinKey))
                         {
                             key.SetValue("Bits", 64);
                         }

@@ -11,7 +11,7 @@ namespace RalmeRiaInstaller
             InitializeComponent();
             // pvcy.xaml has no x:Class, so its buttons are wired here rather than through Connect.
             ((global::System.Windows.Controls.Button)FindName("InstallButton")).Click += Button_install;
-            ((global::System.Windows.Controls.Button)FindName("UninstallButton")).Click += Button_Uninstall;
+            ((global::System.Windows.Controls.Button)FindName("DisagreeButton")).Click += Button_Disagree;
         }
 
 
@@ -23,7 +23,7 @@ namespace RalmeRiaInstaller
                 global::RalmeRiaInstaller.Kernal.Install(null, null, null);
         }
 
-        private void Button_Uninstall(object sender, global::System.Windows.RoutedEventArgs e)
+        private void Button_Disagree(object sender, global::System.Windows.RoutedEventArgs e)
         {
             Close();
         }

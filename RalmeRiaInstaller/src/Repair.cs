@@ -60,11 +60,11 @@ namespace RalmeRiaInstaller
             // The doubled braces make literal braces, so the appid goes out wrapped in { }.
             return RunCommand($"netsh http add sslcert ipport={ipport} certhash={hash} appid={{{appid}}}");
         }
-        public static string addFireWall(string ruleName,string prot)
+        public static string addFireWall(string ruleName,string port)
         {
             global::RalmeRiaInstaller.Kernal.ShowDes("添加防火墙规则："+ruleName);
 
-            return RunCommand($"netsh advfirewall firewall Add rule name=\"{ruleName}\" dir=in protocol=tcp localport={prot} action=allow");
+            return RunCommand($"netsh advfirewall firewall Add rule name=\"{ruleName}\" dir=in protocol=tcp localport={port} action=allow");
         }
         public static string addUrlAcl(string url)
         {
